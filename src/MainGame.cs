@@ -18,6 +18,8 @@ public class MainGame : MonoBehaviour {
 	
     [SerializeField]
     private int _level;
+    [SerializeField]
+    private string _pass;
 	
     public float _time = 100.0f;
 	
@@ -68,6 +70,9 @@ public class MainGame : MonoBehaviour {
 	    }else{
 	        PlayerPrefs.SetInt("FlashLight", 1);
 	        PlayerPrefs.SetInt("Battery", 1);
+	    }
+	    if(levelType == LevelType.HAS_PASS){
+	        PlayerPrefs.SetString("Level" + _level + "Pass", _pass);
 	    }
 
 	    // A "filter" preference of 0, including when it was never set, removes the anti-aliasing
@@ -360,8 +365,7 @@ public class MainGame : MonoBehaviour {
                 CrossHair.gameState = false;
                 GameGlobals._lvkilledContentTxt.text = _sManage.killed.ToString();
                 GameGlobals._lvtimeContentTxt.text = Mathf.RoundToInt(GameGlobals.gameTime).ToString();
-                // A CashDouble preference that was never set reads as 0 here, which shows and
-                // stores no money for the run.
+                // The run's money is multiplied by CashDouble, which the first run stores as 1.
                 GameGlobals._lvmoneyContentTxt.text = (_sManage.Money * PlayerPrefs.GetInt("CashDouble")).ToString();
                 GameGlobals._lvscoreContentTxt.text = _sManage.currentScore.ToString();
                 setGameValues();

@@ -316,7 +316,8 @@ public class MainMenuManager : MonoBehaviour
 
     /// <summary>
     /// First-run language choice. It stores the language and marks the first run as done, so Start
-    /// shows the main menu from then on.
+    /// shows the main menu from then on, and stores the first run's unlocked level, health, cash and
+    /// battery factors and weapon figures.
     /// </summary>
     public void eventSelectLang(int langIndex)
     {
@@ -331,6 +332,22 @@ public class MainMenuManager : MonoBehaviour
         _market.SetActive(true);
         PlayerPrefs.SetInt("firstRun", 1);
         PlayerPrefs.SetInt("lang", _xmlReader._currentLanguage);
+        PlayerPrefs.SetInt("Level1", 1);
+        PlayerPrefs.SetInt("healthCoef", 1);
+        PlayerPrefs.SetInt("CashDouble", 1);
+        PlayerPrefs.SetFloat("batteryPower", 1f);
+        for (int i = 0; i < _meleeWeapons.Length; i++)
+        {
+            PlayerPrefs.SetInt("melee" + i + "Price", i * 500);
+            PlayerPrefs.SetInt("melee" + i + "Damage", 20 + i * 10);
+        }
+        for (int i = 0; i < _gunWeapons.Length; i++)
+        {
+            PlayerPrefs.SetInt("gun" + i + "Price", i * 1000);
+            PlayerPrefs.SetInt("gun" + i + "Damage", 30 + i * 10);
+            PlayerPrefs.SetInt("gun" + i + "Ammo", 30);
+            PlayerPrefs.SetInt("gun" + i + "Mag", 2);
+        }
         PlayerPrefs.Save();
     }
 

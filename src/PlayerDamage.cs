@@ -16,7 +16,7 @@ public class PlayerDamage : MonoBehaviour {
 	
 	void Awake() {
 		// Starting health is the saved coefficient times 100, so a coefficient of 2 gives 200
-		// points. A missing key reads as 0, giving 0 points.
+		// points. The first run stores a coefficient of 1.
 		hitPoints = PlayerPrefs.GetInt ("healthCoef") * 100f;
 		GameGlobals._healthContent.text = Mathf.RoundToInt (hitPoints).ToString ();
 	}
@@ -28,8 +28,7 @@ public class PlayerDamage : MonoBehaviour {
 	}
 
 	void  Update (){
-		// Damage is added to hit points, so damageControl must be negative to hurt. It is applied
-		// once per frame and then cleared.
+		// Damage is taken off the hit points. It is applied once per frame and then cleared.
 		if (damageControl > 0 && isLive) playerDamage(damageControl);
 		if (time > 0) time -= Time.deltaTime;
 		// Each hit sets time to 2, so the overlay alpha fades to zero about two seconds after the
@@ -40,7 +39,7 @@ public class PlayerDamage : MonoBehaviour {
 	void playerDamage(float damage){
 		if (hitPoints < 0) return;
 
-	    hitPoints += damage;
+	    hitPoints -= damage;
 		
 		if (!GetComponent<AudioSource>().isPlaying)
 			GetComponent<AudioSource>().PlayOneShot (hitSound, 0.5F / GetComponent<AudioSource>().volume);

@@ -16,7 +16,7 @@ public class doorTrigger : MonoBehaviour
             }
 
             door.GetComponent<Animation>().CrossFade("DoorClose");
-            door.GetComponent<DoorObject>().doorType = 1;
+            door.GetComponent<DoorObject>().doorType = DoorObject.DoorType.MACHINE;
             door.GetComponent<DoorObject>().isOpen = false;
             // Removing the trigger makes the door close only once.
             Destroy(this.gameObject);
