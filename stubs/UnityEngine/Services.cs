@@ -258,25 +258,17 @@ namespace UnityEngine
         }
     }
 
-    // Plays by printing "animation <clip> <object>"; the last clip started is the one playing.
+    // Plays by printing "animation <clip> <object>".
     public class Animation : Behaviour
     {
-        string _playing;
-
         public void Play(string animation)
         {
-            _playing = animation;
             Console.WriteLine("animation " + animation + " " + gameObject.name);
         }
 
         public void CrossFade(string animation)
         {
             Play(animation);
-        }
-
-        public bool IsPlaying(string name)
-        {
-            return _playing == name;
         }
     }
 
