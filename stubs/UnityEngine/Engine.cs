@@ -98,12 +98,13 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
+            if (!deep)
+            {
+                return;
+            }
             foreach (Transform child in g.transform)
             {
-                if (deep)
-                {
-                    Wake(child.gameObject, true);
-                }
+                Wake(child.gameObject, true);
             }
         }
 
