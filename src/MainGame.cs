@@ -600,10 +600,11 @@ public class MainGame : MonoBehaviour {
         _txt_SOnOff.text = _audioSetting == 0 ? _xmlReader._txtOff : _xmlReader._txtOn;
     }
     public void eventBackSettings () {
-        // Back reverts the audio volume and the controls to the stored preferences, dropping
-        // unsaved changes.
+        // Back reverts the audio volume, the controls and the audio label to the stored
+        // preferences, dropping unsaved changes.
         changeSettings(false);
         setSettingValues();
+        _txt_SOnOff.text = _audioSetting == 0 ? _xmlReader._txtOff : _xmlReader._txtOn;
         GameGlobals.pauseMenu.SetActive(true);
         GameGlobals.settingsMenu.SetActive(false);
     }

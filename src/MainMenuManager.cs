@@ -237,11 +237,14 @@ public class MainMenuManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Reloads the stored settings, so changes not saved are dropped from the pending values.
+    /// Reloads the stored settings, so changes not saved are dropped from the pending values, and
+    /// redraws the labels from them.
     /// </summary>
     public void eventBackSettings()
     {
         setSettingValues();
+        _xmlReader.setTexts();
+        setTexts();
         _settingsMenu.SetActive(false);
         _panel.SetActive(false);
         _mainMenu.SetActive(true);

@@ -40,8 +40,13 @@ public class MenuTests
         Assert.Equal(1f, AudioListener.volume);
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.Equal((1, 1, 1, 0.7f), (PlayerPrefs.GetInt("audio"), PlayerPrefs.GetInt("gfx"), PlayerPrefs.GetInt("lang"), PlayerPrefs.GetFloat("sensitivity")));
-        Play.Do("click MainCanvas/MainMenu/Settings", container + "AudioSettings/Button", "set MainCanvas/Settings/Container/Sensitivity/Slider 0.2",
-            "click MainCanvas/Settings/Back", "click MainCanvas/MainMenu/Settings", "click MainCanvas/Settings/Save");
+        Play.Do("click MainCanvas/MainMenu/Settings", container + "AudioSettings/Button", container + "LangSettings/Button",
+            "set MainCanvas/Settings/Container/Sensitivity/Slider 0.2", "click MainCanvas/Settings/Back");
+        Assert.Equal("Oyna", Play.Text("MainCanvas/MainMenu/Play/Text"));
+        Play.Do("click MainCanvas/MainMenu/Settings");
+        Assert.Equal("Açık", Play.Text("MainCanvas/Settings/Container/AudioSettings/Button/Text"));
+        Assert.Equal("Türkçe", Play.Text("MainCanvas/Settings/Container/LangSettings/Button/Text"));
+        Play.Do("click MainCanvas/Settings/Save");
         Assert.Equal((1, 0.7f), (PlayerPrefs.GetInt("audio"), PlayerPrefs.GetFloat("sensitivity")));
         Assert.Equal(1f, AudioListener.volume);
     }

@@ -51,6 +51,7 @@ public class MainGameRules
             "set MainCanvas/Settings/Container/Sensitivity/Slider 0.9", "click MainCanvas/Settings/Back", "click MainCanvas/PauseMenu/Panel/Options");
         Assert.Equal(0, PlayerPrefs.GetInt("audio"));
         Assert.Equal(0f, Play.Get<UnityEngine.UI.Slider>("MainCanvas/Settings/Container/Sensitivity/Slider").value);
+        Assert.Equal("Off", Play.Text("MainCanvas/Settings/Container/AudioSettings/Button/Text"));
     }
 }
 
