@@ -156,6 +156,9 @@ public class PlayerRay : MonoBehaviour {
 					Destroy (hit.transform.gameObject);
 				}
 			}
+			else {
+				_interaction.SetActive (false);
+			}
 			
 		}
 		else {

@@ -28,6 +28,7 @@ public class SoundOnOff : MonoBehaviour {
 		else
 		{
 			GameObject _jumpObj = new GameObject("Scream");
+			_jumpObj.transform.localPosition = _pos.position;
 			AudioSource _jumpSource = _jumpObj.AddComponent<AudioSource>();
 					_jumpSource.spatialBlend = spatialBlend;
 					_jumpSource.clip = _clip;
