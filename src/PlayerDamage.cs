@@ -65,8 +65,7 @@ public class PlayerDamage : MonoBehaviour {
 		MonoBehaviour[] scripts = GetComponentsInChildren<MonoBehaviour>();
 		foreach (MonoBehaviour script in scripts)
 		{
-			MonoBehaviour scr = script as MonoBehaviour;
-			if (scr)scr.enabled = false;
+			if (script)script.enabled = false;
 		}
 		
 		Renderer[] renderers = GetComponentsInChildren<Renderer>();
@@ -102,8 +101,7 @@ public class PlayerDamage : MonoBehaviour {
 				MonoBehaviour[] scripts = zombie[i].GetComponentsInChildren<MonoBehaviour>();
 				foreach (MonoBehaviour script in scripts) 
 				{
-					MonoBehaviour scr = script as MonoBehaviour;
-					if (scr) scr.enabled = false;
+					if (script) script.enabled = false;
 				}
 				zombie[i].GetComponent<Animator> ().SetBool ("idle", true); 
 				zombie[i].GetComponent<Animator> ().SetInteger ("IdleTo", -1);
