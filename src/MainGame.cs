@@ -646,7 +646,7 @@ public class MainGame : MonoBehaviour {
                     MonoBehaviour mb = component as MonoBehaviour;
                     // The bool conversion uses Unity's object check, so components whose script
                     // has been destroyed or is missing are skipped.
-                    if ((bool)mb) {
+                    if (mb) {
                         mb.enabled = false;
                     }
                 }
@@ -667,7 +667,7 @@ public class MainGame : MonoBehaviour {
         Component[] components = player.GetComponentsInChildren(typeof(MonoBehaviour));
         foreach (Component component in components) {
             MonoBehaviour mb = component as MonoBehaviour;
-            if ((bool)mb) {
+            if (mb) {
                 mb.enabled = false;
             }
         }
