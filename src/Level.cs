@@ -38,9 +38,9 @@ public class Level : MonoBehaviour {
 
 		   // Values 0..2, so segment 02 is picked one time in three.
 		   if(Random.Range(0,3) == 0) { 		   		
-			   instance = (GameObject)Instantiate(loopSegment_02);		   
+			   instance = Instantiate(loopSegment_02);		   
 		   } else {
-			   instance = (GameObject)Instantiate(loopSegment_01);
+			   instance = Instantiate(loopSegment_01);
 		   }
 		   
 		   
